@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using System.Data;
+
+namespace LorreTec.XBRLClassLibrary.data
+{
+    /// <summary>
+    /// Reads one schema file and resolves each linkbaseRef href against the schema's own location
+    /// to reach its linked files.
+    /// </summary>
+    public class SchemaInfo
+    {
+        private string _basePath;
+        private List<SchemaInfo> _schemaList = new List<SchemaInfo>();
+        private List<XmlInfo> _xmlList = new List<XmlInfo>();
+        //xsd情報List
+        public List<SchemaInfo> SchemaList { get { return _schemaList; } }
+        //Xml(リソース/リンクベースファイル)情報List
+        public List<XmlInfo> XmlList { get { return _xmlList; } }
+
+        public SchemaInfo(string path)
+        {
+            // The reader's BaseURI is captured before reading so relative hrefs can be resolved
+            // against the schema file itself.
+            var xr = XmlReader.Create(path);
+            _basePath = xr.BaseURI;
+            var ds = new DataSet();
+            ds.ReadXml(xr);
+            setXmlInfoList(ds);
+        }
+        private void setXmlInfoList(DataSet ds)
+        {
+            // Throws if the schema has no linkbaseRef element, because the table is then absent
+            // from the DataSet.
+            var rows = ds.Tables["linkbaseRef"].Rows;
+            string path;
+            Uri baseUri, fileUri;
+            foreach (DataRow row in rows)
+            {
+                path = (string)row["href"];
+                baseUri = new Uri(_basePath);
+                // Resolving with Uri handles "../" segments, e.g. base ".../a/b/x.xsd" with
+                // "../y.xml" gives ".../a/y.xml".
+                fileUri = new Uri(baseUri, path);
+                // The created XmlInfo is not stored, so XmlList stays empty here.
+                new XmlInfo(fileUri.AbsoluteUri);
+            }
+        }
+        private string getPath(string path,string basePath)
+        {
+            var fullPath = path;
+            // Starts at 1 so the file name segment of basePath is dropped along with one segment
+            // per "..".
+            int stepOut = 1;
+            if (path.StartsWith("../"))
+            {
+                foreach (var st in path.Split('/'))
+                    if (st.Equals("..")) stepOut++;
+                var basePaths = basePath.Split('/');
+                path = path.Replace("../", "");
+                fullPath = String.Join("/", basePaths, 0, basePaths.Length - stepOut) + "/" + path;
+            }
+            return fullPath;
+        }
+    }
+}
