@@ -291,6 +291,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                 
                 // The Graphics object made here is not disposed before the bitmap is returned.
                 setImage(g, page);
+                _pageImage = img;
             }
             else
             {

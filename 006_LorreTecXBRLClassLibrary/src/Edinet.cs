@@ -17,6 +17,7 @@ namespace LorreTec.XBRLClassLibrary
         private CookieCollection _cookies;
         private string _sessionKey;
         private int _page;
+        private string _baseUrl = "https://info.edinet-fsa.go.jp/E01EW/";
 
         private List<XbrlInfo> _downLoadList = new List<XbrlInfo>();
         public List<XbrlInfo> DownLoadList
@@ -35,6 +36,14 @@ namespace LorreTec.XBRLClassLibrary
             set { _sessionKey = value; }
         }
         public int Page { get { return _page; } }
+        /// <summary>
+        /// The portal's address, ending in "/"; the menu, list and download pages lie below it.
+        /// </summary>
+        public string BaseUrl
+        {
+            get { return _baseUrl; }
+            set { _baseUrl = value; }
+        }
 
         /// <summary>
         /// Must run first: it fills Cookies, SessionKey and Page that the list and download calls
@@ -42,7 +51,7 @@ namespace LorreTec.XBRLClassLibrary
         /// </summary>
         public void Create()
         {
-            string url = "https://info.edinet-fsa.go.jp/E01EW/BLMainController.jsp";
+            string url = BaseUrl + "BLMainController.jsp";
 
             HttpWebResponse hwr = GetEdinet(new CookieContainer(),
                 "W1E62075Menu", "ee.bean.EEW1E62075IBean",
@@ -72,7 +81,7 @@ namespace LorreTec.XBRLClassLibrary
         }
         private List<XbrlInfo> GetDownLoadList()
         {
-            string url = "https://info.edinet-fsa.go.jp/E01EW/BLMainController.jsp";
+            string url = BaseUrl + "BLMainController.jsp";
             int i;
             var downLoadList = new List<XbrlInfo>();
 
@@ -111,7 +120,7 @@ namespace LorreTec.XBRLClassLibrary
         public string GetDownload(string date, string id, out byte[] data)
         {
             // The session key is also sent in the query string as well as the form body.
-            string url = "https://info.edinet-fsa.go.jp/E01EW/download?" + SessionKey;
+            string url = BaseUrl + "download?" + SessionKey;
             CookieContainer cCon = new CookieContainer();
             cCon.Add(Cookies);
             HttpWebResponse hwr = GetEdinet(cCon,
@@ -134,6 +143,7 @@ namespace LorreTec.XBRLClassLibrary
             // Reads byte by byte until end of stream, so it works when ContentLength is unknown.
             while ((cc = responseReader.ReadByte()) != -1)
                 bList.Add((byte)cc);
+            responseReader.Close();
             data = bList.ToArray();
             return fileName;
         }

@@ -26,26 +26,22 @@ namespace LorreTec.XBRLClassLibrary.data
             // against the schema file itself.
             var xr = XmlReader.Create(path);
             _basePath = xr.BaseURI;
-            var ds = new DataSet();
-            ds.ReadXml(xr);
-            setXmlInfoList(ds);
+            setXmlInfoList(xr);
         }
-        private void setXmlInfoList(DataSet ds)
+        private void setXmlInfoList(XmlReader xr)
         {
-            // Throws if the schema has no linkbaseRef element, because the table is then absent
-            // from the DataSet.
-            var rows = ds.Tables["linkbaseRef"].Rows;
+            // A DataSet reads a document whose root is xsd:schema as a schema, never as data, so
+            // the linkbaseRef elements are read from the reader itself.
             string path;
             Uri baseUri, fileUri;
-            foreach (DataRow row in rows)
+            while (xr.ReadToFollowing("linkbaseRef", "http://www.xbrl.org/2003/linkbase"))
             {
-                path = (string)row["href"];
+                path = xr.GetAttribute("href", "http://www.w3.org/1999/xlink");
                 baseUri = new Uri(_basePath);
                 // Resolving with Uri handles "../" segments, e.g. base ".../a/b/x.xsd" with
                 // "../y.xml" gives ".../a/y.xml".
                 fileUri = new Uri(baseUri, path);
-                // The created XmlInfo is not stored, so XmlList stays empty here.
-                new XmlInfo(fileUri.AbsoluteUri);
+                XmlList.Add(new XmlInfo(fileUri.AbsoluteUri));
             }
         }
         private string getPath(string path,string basePath)
