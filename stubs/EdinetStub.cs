@@ -81,12 +81,13 @@ namespace LorreTec.Stubs
                 int page;
                 if (inSession && int.TryParse(form["be.page"], out page))
                 {
+                    rows.Append(NewKeyField()).Append("<table>\n");
                     foreach (Match filing in Filings().Skip((page - 1) * _pageSize).Take(_pageSize))
                         rows.AppendFormat("<tr><td>{0}</td><td>-</td><td class=\"indent-1em\"><a href=\"javascript:doDownload('{0}','{1}')\"> {2} </a></td></tr>\n",
                             filing.Groups[1].Value, filing.Groups[2].Value, HttpUtility.HtmlEncode(filing.Groups[3].Value));
-                    rows.Insert(0, NewKeyField());
+                    rows.Append("</table>");
                 }
-                WritePage(response, "<table>\n" + rows + "</table>");
+                WritePage(response, rows.ToString());
             }
             else
             {
