@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Text;
 using LorreTec.CommonClassLibrary;
 using LorreTec.CommonClassLibrary.DbCommon;
 using LorreTec.CommonClassLibrary.FileCommon;
@@ -19,6 +21,9 @@ public class CommonTests
     {
         public string Name;
         public int Count;
+        public List<string> Items;
+        public DayOfWeek Day;
+        public object Extra;
     }
 
     [Fact]
@@ -94,11 +99,30 @@ public class CommonTests
         string uri = new Uri(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config")).AbsoluteUri;
         try
         {
-            Assert.True(ConfigFileCommon.Save(uri, new SampleConfig { Name = "会社", Count = 3 }));
+            Assert.True(ConfigFileCommon.Save(uri, new SampleConfig { Name = "会社", Count = 3, Items = new List<string> { "a" }, Day = DayOfWeek.Friday, Extra = new[] { 1.5 } }));
             var loaded = (SampleConfig)ConfigFileCommon.Load(uri);
 
             Assert.Equal("会社", loaded.Name);
             Assert.Equal(3, loaded.Count);
+            Assert.Equal(new[] { "a" }, loaded.Items);
+            Assert.Equal(DayOfWeek.Friday, loaded.Day);
+            Assert.Equal(new[] { 1.5 }, loaded.Extra);
+        }
+        finally
+        {
+            File.Delete(new Uri(uri).LocalPath);
+        }
+    }
+
+    [Fact]
+    public void LoadRefusesATypeThatIsNoConfigValue()
+    {
+        string uri = new Uri(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config")).AbsoluteUri;
+        try
+        {
+            ConfigFileCommon.Save(uri, new SampleConfig { Extra = new StringBuilder("text") });
+
+            Assert.Throws<SerializationException>(() => ConfigFileCommon.Load(uri));
         }
         finally
         {

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace LorreTec.CommonClassLibrary.FileCommon
@@ -32,6 +35,7 @@ namespace LorreTec.CommonClassLibrary.FileCommon
             ConfigInfo result = null;
 
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new ConfigInfoBinder();
             Uri uri = new Uri(configFilePath);
 
             string filePath = uri.LocalPath;
@@ -44,6 +48,40 @@ namespace LorreTec.CommonClassLibrary.FileCommon
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Lets Load build only the types of assemblies built on ConfigInfo, plain values
+        /// (primitives, strings, enums, decimals, dates and times) and arrays and lists of these;
+        /// any other type in the file stops the load.
+        /// </summary>
+        private class ConfigInfoBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, true);
+                if (!IsAllowed(type))
+                {
+                    throw new SerializationException("A config file may not hold " + typeName + ".");
+                }
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsAllowed(type.GetElementType());
+                }
+                if (type.IsGenericType && !type.IsGenericTypeDefinition)
+                {
+                    return IsAllowed(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsAllowed);
+                }
+                string configAssembly = typeof(ConfigInfo).Assembly.GetName().Name;
+                return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
+                    || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(List<>)
+                    || type.Assembly.GetReferencedAssemblies().Any(a => a.Name == configAssembly);
+            }
         }
     }
 }
