@@ -289,8 +289,8 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                 //イメージを作成する。
                 Graphics g = Graphics.FromImage(img);
                 
-                // The Graphics object made here is not disposed before the bitmap is returned.
                 setImage(g, page);
+                g.Dispose();
                 _pageImage = img;
             }
             else
@@ -357,7 +357,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
             // The closing bottom border is drawn under the last row. The cells themselves draw
             // only their top and left edges.
             g.DrawLine(p, 0, y, width, y);
- 
+            p.Dispose();
         }
         /// <summary>
         /// セルに文字列を書きこむ。
@@ -413,6 +413,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     break;
             }
             g.DrawString(value, font, brush, point);
+            g.Dispose();
             return img;
         }
 
@@ -503,12 +504,16 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
 
                     Bitmap img = wrCellString(Convert.ToString(cell.Value), font, brush, size, alignment);
                     g.DrawImage(img, x + 4, y + 4);
+                    img.Dispose();
+                    brush.Dispose();
+                    backBrush.Dispose();
                     x += ColumnWidthes[col];
                 }
             }
             // The right border is drawn one pixel inside, so it stays within the total of the
             // column widths.
             g.DrawLine(p, x - 1, y, x - 1, y + _lineHeight);
+            p.Dispose();
         }
         private void wrHeader(Graphics g)
         {
@@ -535,10 +540,14 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     Bitmap img = wrCellString(col.HeaderText, font, brush, size, alignment);
                     // Header text is offset by 2, unlike the 4 used for data cells.
                     g.DrawImage(img, x + 2, 2);
+                    img.Dispose();
+                    brush.Dispose();
+                    backBrush.Dispose();
                     x += ColumnWidthes[col];
                 }
             }
             g.DrawLine(p, x - 1, 0, x - 1, _headerHeight);
+            p.Dispose();
         }
         /// <returns></returns>
         /// <remarks>列幅は、比率のものにする。すなわち、開始時に列幅を指定している。だたし別のタイプで表示する。</remarks>
