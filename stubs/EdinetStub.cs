@@ -30,6 +30,7 @@ namespace LorreTec.Stubs
             _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             _folder = folder;
             _pageSize = pageSize;
+            _listener.Start();
         }
 
         public static void Main(string[] args)
@@ -42,7 +43,6 @@ namespace LorreTec.Stubs
         /// <summary>Answers requests until Stop is called.</summary>
         public void Serve()
         {
-            _listener.Start();
             while (_listener.IsListening)
             {
                 HttpListenerContext context;
@@ -98,7 +98,8 @@ namespace LorreTec.Stubs
                     response.Close();
                     return;
                 }
-                // Edinet takes the first response header as the content disposition.
+                // Another header comes before the content disposition, as from a web server.
+                response.Headers.Add("Cache-Control", "private");
                 response.Headers.Add("Content-Disposition", "attachment; filename=\"" + filing.Value + "\"");
                 response.ContentType = "application/octet-stream";
                 response.Close(File.ReadAllBytes(Path.Combine(_folder, filing.Value)), false);

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Xml;
 using System.Xml.Schema;
 using LorreTec.XBRLClassLibrary;
@@ -15,6 +17,7 @@ public class XbrlTests
 {
     private const string CashFlows = "http://info.edinet-fsa.go.jp/jp/fr/gaap/role/ConsolidatedStatementsOfCashFlows";
     private const string LabelLink = "http://www.xbrl.org/2003/role/link";
+    private const string Ordering = "http://sample.test/role/Ordering";
     private static readonly string Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
 
     /// <summary>Reads the sample filing as a caller does: schema validation that loads the schemas.</summary>
@@ -29,6 +32,21 @@ public class XbrlTests
             xbrl.ReadFile += readFiles.Add;
         xbrl.Create(Path.Combine(Data, "sample.xbrl"), settings);
         return xbrl;
+    }
+
+    /// <summary>Runs an action on a machine culture whose decimal separator is a comma.</summary>
+    private static void InCommaCulture(Action action)
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
     }
 
     private static FinanceTree Setting(string elementID, string value, params FinanceTree[] children)
@@ -70,12 +88,15 @@ public class XbrlTests
         Assert.Equal("labelLink", link.linkName);
         Assert.EndsWith("/data/sample.xsd#jpfr-sample_EntityName", link.locators["EntityName"].Single().href);
         Assert.Equal(new[] { "label_EntityName", "label_EntityName_en" }, link.arcs["EntityName"].Select(a => a.to));
-        Resource english = link.resources["label_EntityName_en"];
+        Resource english = link.resources["label_EntityName_en"].Single();
         Assert.Equal(LanguageType.en, english.lang);
         Assert.Equal("Company name", english.name);
-        Assert.Equal(LabelType.合計ラベル, link.resources["label_NetIncreaseInCash_total"].LabelType);
+        Assert.Equal(LabelType.合計ラベル, link.resources["label_NetIncreaseInCash_total"].Single().LabelType);
+        Assert.Equal(new[] { LabelType.標準ラベル, LabelType.期首ラベル, LabelType.期末ラベル, LabelType.期末ラベル },
+            link.resources["label_CashAndCashEquivalents"].Select(r => r.LabelType).ToArray());
+        Assert.Equal(LabelType.標準ラベル, link.resources["label_DocumentTitle"].Single().LabelType);
 
-        Resource reference = new XmlInfo(Path.Combine(Data, "sample-ref.xml")).XLinks[LabelLink].resources["ref_NotesReceivable"];
+        Resource reference = new XmlInfo(Path.Combine(Data, "sample-ref.xml")).XLinks[LabelLink].resources["ref_NotesReceivable"].Single();
         Assert.Equal(ResourceType.publisherResource, reference.ResourceType);
         Assert.Equal("FSA", reference.publisher);
         Assert.Equal("17", reference.article);
@@ -86,7 +107,7 @@ public class XbrlTests
     {
         var schema = new SchemaInfo(Path.Combine(Data, "sample.xsd"));
 
-        Assert.Equal(2, schema.XmlList.Count);
+        Assert.Equal(3, schema.XmlList.Count);
         Assert.Contains(CashFlows, schema.XmlList[0].XLinks.Keys);
         Assert.Equal(new[] { LabelLink }, schema.XmlList[1].XLinks.Keys);
     }
@@ -113,8 +134,11 @@ public class XbrlTests
         Assert.Equal("連結キャッシュ・フロー計算書", role._definition);
         Assert.Equal(new[] { "link:presentationLink" }, role._usedOn);
 
-        Assert.Equal(new[] { new Uri(Path.Combine(Data, "sample-pre.xml")).AbsoluteUri, new Uri(Path.Combine(Data, "sample-lab.xml")).AbsoluteUri }, readFiles);
-        Assert.Equal(3, xbrl.PresentationLinkbaseRef.ExtendedLinks.Count);
+        string[] linkbases = new[] { "sample-pre.xml", "sample-lab.xml", "sample-ref.xml" }.Select(f => new Uri(Path.Combine(Data, f)).AbsoluteUri).ToArray();
+        Assert.Equal(linkbases, readFiles);
+        // The reference linkbase's linkbaseRef has no role, so its type is none.
+        Assert.Equal(LinkbaseType.none, xbrl.xsdInfo.xmlInfoes[linkbases[2]].LinkbaseType);
+        Assert.Equal(4, xbrl.PresentationLinkbaseRef.ExtendedLinks.Count);
         Assert.Contains(LabelLink, xbrl.LabelLinkbaseRef.ExtendedLinks.Keys);
 
         Context duration = xbrl.Contexts["CurrentYearConsolidatedDuration"];
@@ -165,10 +189,23 @@ public class XbrlTests
     }
 
     [Fact]
+    public void PresentationTreeKeepsChildrenOfOneOrderAndLeavesOutProhibitedArcs()
+    {
+        var linkbase = new presentationLinkbaseRef();
+        InCommaCulture(() => linkbase.Add(new XmlInfo(Path.Combine(Data, "sample-pre.xml"))));
+
+        FinanceTree tree = linkbase.ExtendedLinks[Ordering].getFinanceTree();
+
+        Assert.Equal(new[] { "jpfr-sample_NotesReceivable", "jpfr-sample_DocumentTitle", "jpfr-sample_EntityName" },
+            tree.childFinanceTree.Values.Select(c => c.elementID));
+    }
+
+    [Fact]
     public void NumericalValueScalesByDecimals()
     {
         Assert.Equal(1234.5, new Taxonomy { Values = "1234500", Decimals = "-3" }.NumericalValue);
         Assert.Equal(12, new Taxonomy { Values = "12", Decimals = "INF" }.NumericalValue);
+        InCommaCulture(() => Assert.Equal(1.5, new Taxonomy { Values = "1.5", Decimals = "0" }.NumericalValue));
     }
 
     [Fact]

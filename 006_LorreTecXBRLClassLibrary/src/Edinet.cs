@@ -99,6 +99,7 @@ namespace LorreTec.XBRLClassLibrary
                 StreamReader stReader = new StreamReader(hwr.GetResponseStream(), Encoding.GetEncoding("shift_jis"));
                 string message = stReader.ReadToEnd();
                 stReader.Close();
+                hwr.Close();
 
                 // The session key changes on each response, so the next request must carry the
                 // newest one.
@@ -128,10 +129,9 @@ namespace LorreTec.XBRLClassLibrary
                 "", "W1E62075", "viewType=0&downloadType=3&date=" + date + "&id=" + id
                                 + "&SESSIONKEY=" + SessionKey,
                 url);
-            // Takes the first response header and assumes it is the content disposition; the file
-            // name is whatever follows its first "=", quotes removed, or empty.
-            string value = hwr.Headers.AllKeys[0];
-            value = hwr.Headers[value];
+            // The file name is whatever follows the first "=" of the content disposition header,
+            // quotes removed, or empty.
+            string value = hwr.Headers["Content-Disposition"] ?? "";
             string[] values = value.Split('=');
             string fileName = "";
             if (values.Length > 1)
@@ -144,6 +144,7 @@ namespace LorreTec.XBRLClassLibrary
             while ((cc = responseReader.ReadByte()) != -1)
                 bList.Add((byte)cc);
             responseReader.Close();
+            hwr.Close();
             data = bList.ToArray();
             return fileName;
         }

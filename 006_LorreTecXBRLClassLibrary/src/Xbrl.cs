@@ -126,10 +126,11 @@ namespace LorreTec.XBRLClassLibrary
             // Order matters. Reading the DataSet makes the reader load the referenced schemas, the
             // schemas yield the linkbase list, and only then can that list be split by linkbase
             // type.
+            XmlReader xrd = null;
             try
             {
                 // XML ロード
-                XmlReader xrd = XmlReader.Create(path, settings);
+                xrd = XmlReader.Create(path, settings);
                 DataSet ds = new DataSet();
 
                 // ReadXml consumes the whole reader, so the schema set read just below is complete
@@ -162,6 +163,13 @@ namespace LorreTec.XBRLClassLibrary
             {
                 // 呼出し側でハンドリング
                 throw ex;
+            }
+            finally
+            {
+                if (xrd != null)
+                {
+                    xrd.Close();
+                }
             }
 
         }
@@ -232,12 +240,8 @@ namespace LorreTec.XBRLClassLibrary
                                             break;
                                     }
                                     break;
-                                // Any other extra attribute resets both balance and periodType to
-                                // none. The outcome therefore depends on attribute order: if one
-                                // comes after xbrli:balance, it wipes the balance that was set.
+                                // Any other extra attribute leaves balance and periodType as they are.
                                 default:
-                                    element.Balance = data.Balance.none;
-                                    element.PeriodType = data.PeriodType.none;
                                     break;
                             }
                         }
@@ -293,7 +297,12 @@ namespace LorreTec.XBRLClassLibrary
                                     }
 
                                     xmlInfo = new XmlInfo(path);
-                                    string role = node.Attributes["xlink:role"].Value;
+                                    // The role is optional; without one the linkbase type is none.
+                                    string role = "";
+                                    if (node.Attributes["xlink:role"] != null)
+                                    {
+                                        role = node.Attributes["xlink:role"].Value;
+                                    }
                                     xmlInfo.LinkbaseType = getLinkbaseType(role);
                                     xmlInfo.ArcRole = node.Attributes["xlink:arcrole"].Value;
                                     xsdInfo.xmlInfoes.Add(path, xmlInfo);                                    

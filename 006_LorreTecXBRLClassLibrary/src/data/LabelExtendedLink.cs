@@ -35,7 +35,7 @@ namespace LorreTec.XBRLClassLibrary.data
 
             //Arc
             Dictionary<string, List<Arc>> arcs = xmlInfo.arcs;
-            Dictionary<string, Resource> resources = xmlInfo.resources;
+            Dictionary<string, List<Resource>> resources = xmlInfo.resources;
             foreach (string from in arcs.Keys)
             {
                 Dictionary<LabelType, Dictionary<LanguageType, Resource>> resourceDic = null;
@@ -55,21 +55,24 @@ namespace LorreTec.XBRLClassLibrary.data
                 foreach (Arc arc in arcList)
                 {
                     string to = arc.to;
-                    if (resources.ContainsKey(to))
+                    // A prohibited arc links no label.
+                    if (resources.ContainsKey(to) && arc.use != UseType.prohibited)
                     {
-                        Resource resource = resources[to];
-                        // On a role and language clash the new resource replaces the stored one
-                        // only when its role string is longer; otherwise the add below is left to
-                        // the helper with the key still present.
-                        if (resourceDic.ContainsKey(resource.LabelType) && resourceDic[resource.LabelType].ContainsKey(resource.lang))
+                        foreach (Resource resource in resources[to])
                         {
-                            //roleが標準ラベルに該当するものを使用する
-                            if (resource.role.Length > resourceDic[resource.LabelType][resource.lang].role.Length)
+                            // On a role and language clash the new resource replaces the stored one
+                            // only when its role string is longer; otherwise the add below is left to
+                            // the helper with the key still present.
+                            if (resourceDic.ContainsKey(resource.LabelType) && resourceDic[resource.LabelType].ContainsKey(resource.lang))
                             {
-                                resourceDic[resource.LabelType].Remove(resource.lang);
+                                //roleが標準ラベルに該当するものを使用する
+                                if (resource.role.Length > resourceDic[resource.LabelType][resource.lang].role.Length)
+                                {
+                                    resourceDic[resource.LabelType].Remove(resource.lang);
+                                }
                             }
+                            CollectionsCommon.DictionaryAddToDictionary(ref resourceDic, resource.LabelType, resource.lang, resource);
                         }
-                        CollectionsCommon.DictionaryAddToDictionary(ref resourceDic, resource.LabelType, resource.lang, resource);
                     }
                 }
             }

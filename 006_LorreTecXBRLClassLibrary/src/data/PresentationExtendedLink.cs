@@ -50,6 +50,11 @@ namespace LorreTec.XBRLClassLibrary.data
                 {
                     float order = (float)orderKey;
                     Arc arc = arcDic[order];
+                    // A prohibited arc cancels the relationship it stands for, so it adds no child.
+                    if (arc.use == UseType.prohibited)
+                    {
+                        continue;
+                    }
                     string elementName = getElementName(arc.to);
 
                     FinanceTree childFinanceTree = new FinanceTree();
@@ -105,9 +110,14 @@ namespace LorreTec.XBRLClassLibrary.data
                 foreach (Arc arc in arcList)
                 {
                     float order = arc.order;
-                    // Order is the unique key under a parent: two arcs with the same order
-                    // collide, and the later one replaces the stored one only with strictly higher
-                    // priority, so equal priority keeps the first.
+                    // Order is the unique key under a parent: an arc to another child with the
+                    // same order takes the next free key, so both children stay in the order read.
+                    while (orderArcsDic.ContainsKey(order) && getElementName(orderArcsDic[order].to) != getElementName(arc.to))
+                    {
+                        order = BitConverter.ToSingle(BitConverter.GetBytes(BitConverter.ToInt32(BitConverter.GetBytes(order), 0) + 1), 0);
+                    }
+                    // Two arcs to the same child collide, and the later one replaces the stored one
+                    // only with strictly higher priority, so equal priority keeps the first.
                     if (orderArcsDic.ContainsKey(order))
                     {
                         //タグがかぶっていた場合、priorityの高い方を優先する

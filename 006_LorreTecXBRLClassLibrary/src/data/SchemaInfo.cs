@@ -23,9 +23,11 @@ namespace LorreTec.XBRLClassLibrary.data
         {
             // The reader's BaseURI is captured before reading so relative hrefs can be resolved
             // against the schema file itself.
-            var xr = XmlReader.Create(path);
-            _basePath = xr.BaseURI;
-            setXmlInfoList(xr);
+            using (var xr = XmlReader.Create(path))
+            {
+                _basePath = xr.BaseURI;
+                setXmlInfoList(xr);
+            }
         }
         private void setXmlInfoList(XmlReader xr)
         {

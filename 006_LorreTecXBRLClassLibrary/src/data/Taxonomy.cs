@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 
 namespace LorreTec.XBRLClassLibrary.data
@@ -98,9 +99,10 @@ namespace LorreTec.XBRLClassLibrary.data
             {
                 double numericalValue = 0;
                 double zeroCount;
-                double.TryParse(this.Decimals, out zeroCount);
+                // XBRL writes decimals with ".", whatever the machine's culture.
+                double.TryParse(this.Decimals, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out zeroCount);
                 double values;
-                double.TryParse(this.Values, out values);
+                double.TryParse(this.Values, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out values);
 
                 numericalValue = values * Math.Pow(10, zeroCount);
 

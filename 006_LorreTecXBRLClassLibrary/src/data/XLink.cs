@@ -19,7 +19,7 @@ namespace LorreTec.XBRLClassLibrary.data
 
         // label, present, definition, reference等
         // _linkbase > label
-        public Dictionary<string, Resource> resources = new Dictionary<string, Resource>();
+        public Dictionary<string, List<Resource>> resources = new Dictionary<string, List<Resource>>();
 
         // home/user/hoge/taxonomyHomeList.xml等
         // _linkbase > loc

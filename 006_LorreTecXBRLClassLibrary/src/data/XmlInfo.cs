@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using System.Data;
@@ -54,7 +55,14 @@ namespace LorreTec.XBRLClassLibrary.data
 
             DataSet xmlDataSet = new DataSet();
 
-            xmlDataSet.ReadXml(xmlReader);
+            try
+            {
+                xmlDataSet.ReadXml(xmlReader);
+            }
+            finally
+            {
+                xmlReader.Close();
+            }
             _xmlDataSet = xmlDataSet;
 
             foreach (DataTable dt in xmlDataSet.Tables)
@@ -70,8 +78,6 @@ namespace LorreTec.XBRLClassLibrary.data
                         break;
                 }
             }
-            // Not reached if ReadXml or a handler throws, so the reader stays open in that case.
-            xmlReader.Close();
         }
 
         /// <summary>
@@ -146,9 +152,9 @@ namespace LorreTec.XBRLClassLibrary.data
                                         Resource resource = setResource(childRow);
                                         if (resource != null)
                                         {
-                                            // Dictionary.Add throws on a second resource with the
-                                            // same label within one role.
-                                            xLink.resources.Add(resource.label, resource);
+                                            // Several resources may share one label, e.g. one per
+                                            // label role and language.
+                                            CollectionsCommon.DictionaryAddToList(ref xLink.resources, resource.label, resource);
                                         }
                                         break;
                                     case "arc":
@@ -206,13 +212,12 @@ namespace LorreTec.XBRLClassLibrary.data
                 arc.to = (string)row["to"];
                 if (DBCommon.RowDataCheck(row, "order"))
                 {
-                    // float.Parse uses the current culture, so the separator follows the machine
-                    // settings.
-                    arc.order = float.Parse((string)row["order"]);
+                    // XBRL writes decimals with ".", whatever the machine's culture.
+                    arc.order = float.Parse((string)row["order"], CultureInfo.InvariantCulture);
                 }
                 if (DBCommon.RowDataCheck(row, "weight"))
                 {
-                    arc.weight = float.Parse((string)row["weight"]);
+                    arc.weight = float.Parse((string)row["weight"], CultureInfo.InvariantCulture);
                 }
                 if (DBCommon.RowDataCheck(row, "arcrole"))
                 {
@@ -224,12 +229,15 @@ namespace LorreTec.XBRLClassLibrary.data
                 }
                 if (DBCommon.RowDataCheck(row, "use"))
                 {
-                    // Sets none even when the attribute is present; its value is not read.
-                    arc.use = UseType.none;
+                    String use = (string)row["use"];
+                    if (EnumEx.Existent(typeof(UseType), use))
+                    {
+                        arc.use = (UseType)Enum.Parse(typeof(UseType), use, true);
+                    }
                 }
                 if (DBCommon.RowDataCheck(row, "priority"))
                 {
-                    arc.priority = float.Parse((string)row["priority"]);
+                    arc.priority = float.Parse((string)row["priority"], CultureInfo.InvariantCulture);
                 }
             }
             return arc;
@@ -259,8 +267,8 @@ namespace LorreTec.XBRLClassLibrary.data
                             {
                                 resource.id = (string)row["id"];
                             }
-                            // Read without a check and throws if the role column is absent.
-                            resource.role = (string)row["role"];
+                            // A label without a role has the standard label role.
+                            resource.role = DBCommon.RowDataCheck(row, "role") ? (string)row["role"] : "http://www.xbrl.org/2003/role/label";
                             String lang = ((string)row["lang"]);
                             // Unrecognised languages leave lang as none rather than failing.
                             if (EnumEx.Existent(typeof(LanguageType), lang))
