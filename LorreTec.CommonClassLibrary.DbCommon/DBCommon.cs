@@ -17,16 +17,16 @@ namespace LorreTec.CommonClassLibrary.DbCommon
 		/// <param name="row">Row.</param>
 		/// <param name="columnName">Column name.</param>
 		public static bool RowDataCheck(DataRow row, string columnName){
-			bool rnt = false;
+			bool result = false;
 			// Missing columns return false instead of throwing from the indexer.
 			if (row.Table.Columns.Contains(columnName)) {
 				// Comparing with DBNull.Value catches database nulls only; a plain null stored in
 				// the column still counts as present.
 				if (row[columnName] != DBNull.Value) {
-					rnt = true;
+					result = true;
 				}
 			}
-			return rnt;
+			return result;
 		}
 	}
 }

@@ -26,15 +26,15 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
         private DataGridView _dataGridView;
         private int _headerHeight;
         private int _lineHeight;
-        private Dictionary<DataGridViewColumn, int> _columnWidthes = new Dictionary<DataGridViewColumn, int>();
+        private Dictionary<DataGridViewColumn, int> _columnWidths = new Dictionary<DataGridViewColumn, int>();
         private WidthType _widthType;
         private int _page;
 
-        private Dictionary<DataGridViewColumn, int> ColumnWidthes
+        private Dictionary<DataGridViewColumn, int> ColumnWidths
         {
             get
             {
-                return _columnWidthes;
+                return _columnWidths;
             }
         }
 
@@ -206,7 +206,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     // Starting widths come from the on-screen column widths. Only visible columns
                     // are keyed, so later lookups for a column that was hidden at construction
                     // time would throw.
-                    ColumnWidthes.Add(col, col.Width);
+                    ColumnWidths.Add(col, col.Width);
                 }
             }
             // Four pixels of padding are added: the cell text is drawn inset by 4 inside this
@@ -316,7 +316,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
             _page = page;
 
             //列幅
-            _columnWidthes = getColumnWidth();
+            _columnWidths = getColumnWidth();
    
             if ((page == 1)) //差がないが、ロジック的な配慮
             {
@@ -350,7 +350,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
             }
 
             int width = 0;
-            foreach (int w in ColumnWidthes.Values)
+            foreach (int w in ColumnWidths.Values)
             {
                 width += w;
             }
@@ -487,7 +487,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     DataGridViewColumn col = _dataGridView.Columns[cell.ColumnIndex]; //ColumnIdではNG
                     Font font = cell.InheritedStyle.Font;
                     DataGridViewContentAlignment alignment = cell.InheritedStyle.Alignment;
-                    int width = ColumnWidthes[col];
+                    int width = ColumnWidths[col];
                     Rectangle rect = new Rectangle(x, y, width, _lineHeight);
                     // The cell text area is 4 pixels smaller than the cell on each axis and is
                     // placed at an offset of +4 below. So the text may be cut off on the right and
@@ -507,7 +507,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     img.Dispose();
                     brush.Dispose();
                     backBrush.Dispose();
-                    x += ColumnWidthes[col];
+                    x += ColumnWidths[col];
                 }
             }
             // The right border is drawn one pixel inside, so it stays within the total of the
@@ -524,7 +524,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                 if (col.Visible)
                 {
                     Font font = col.HeaderCell.InheritedStyle.Font;
-                    int width = ColumnWidthes[col];
+                    int width = ColumnWidths[col];
                     Rectangle rect = new Rectangle(x, 0, width, _headerHeight);
                     DataGridViewContentAlignment alignment = col.HeaderCell.InheritedStyle.Alignment;
                     Size size = new Size(width - 4, _headerHeight - 4);
@@ -543,7 +543,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     img.Dispose();
                     brush.Dispose();
                     backBrush.Dispose();
-                    x += ColumnWidthes[col];
+                    x += ColumnWidths[col];
                 }
             }
             g.DrawLine(p, x - 1, 0, x - 1, _headerHeight);
@@ -553,7 +553,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
         /// <remarks>列幅は、比率のものにする。すなわち、開始時に列幅を指定している。だたし別のタイプで表示する。</remarks>
         private Dictionary<DataGridViewColumn, int> getColumnWidth()
         {
-            Dictionary<DataGridViewColumn, int> status = new Dictionary<DataGridViewColumn, int>();
+            Dictionary<DataGridViewColumn, int> widths = new Dictionary<DataGridViewColumn, int>();
             int colW = 0;
             switch (WidthType)
             {
@@ -585,13 +585,13 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                             // pixels unused. If no columns are visible, nothing is added and the
                             // division never runs.
                             colW = (int)Math.Floor((double)(w * col.Width) / (double)sum);
-                            status.Add(col, colW);
+                            widths.Add(col, colW);
                         }
                     }
                     break;
                 case WidthType.Settle:
                     // Settle mode keeps the widths measured at construction time as they are.
-                    status = ColumnWidthes;
+                    widths = ColumnWidths;
                     break;
                 default:
                     // Average mode gives every visible column an equal share of the first page's
@@ -601,12 +601,12 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     {
                         if ((col.Visible))
                         {
-                            status.Add(col, colW);
+                            widths.Add(col, colW);
                         }
                     }
                     break;
             }
-            return status;
+            return widths;
         }
     }
     

@@ -10,18 +10,18 @@ namespace LorreTec.CommonClassLibrary
         /// </summary>
         public static bool Existent(Type enumType, string value)
         {
-            bool b = false;
+            bool exists = false;
             string[] names = Enum.GetNames(enumType);
             foreach (string str in names)
             {
                 // ToLower uses the current culture, so matching can differ between cultures.
                 if (str.ToLower().Equals(value.ToLower()))
                 {
-                    b = true;
+                    exists = true;
                     break;
                 }
             }
-            return b;
+            return exists;
         }
     }
 }

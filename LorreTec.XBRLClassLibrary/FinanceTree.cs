@@ -26,22 +26,22 @@ namespace LorreTec.XBRLClassLibrary
         public bool CheckClumn(int i)
         {
             bool ret = false;
-            Taxonomy clum = null;
+            Taxonomy column = null;
 
             switch (i)
             {
                 case 1:
-                    clum = firstFinanceData;
+                    column = firstFinanceData;
                     break;
                 case 2:
-                    clum = secondFinanceData;
+                    column = secondFinanceData;
                     break;
                 case 3:
-                    clum = thirdFinanceData;
+                    column = thirdFinanceData;
                     break;
             }
 
-            if (clum != null)
+            if (column != null)
             {
                 ret = true;
             }

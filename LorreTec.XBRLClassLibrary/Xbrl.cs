@@ -208,12 +208,12 @@ namespace LorreTec.XBRLClassLibrary
                     element.AbstractFlg = schemaElement.IsAbstract;
                     if (schemaElement.UnhandledAttributes != null)
                     {
-                        foreach (XmlAttribute unhandedAttribute in schemaElement.UnhandledAttributes)
+                        foreach (XmlAttribute unhandledAttribute in schemaElement.UnhandledAttributes)
                         {
-                            switch (unhandedAttribute.Name)
+                            switch (unhandledAttribute.Name)
                             {
                                 case "xbrli:balance":
-                                    switch (unhandedAttribute.Value)
+                                    switch (unhandledAttribute.Value)
                                     {
                                         case "debit":
                                             element.Balance = data.Balance.debit;
@@ -227,7 +227,7 @@ namespace LorreTec.XBRLClassLibrary
                                     }
                                     break;
                                 case "xbrli:periodType":
-                                    switch (unhandedAttribute.Value)
+                                    switch (unhandledAttribute.Value)
                                     {
                                         case "instant":
                                             element.PeriodType = data.PeriodType.instant;
@@ -370,8 +370,8 @@ namespace LorreTec.XBRLClassLibrary
             // ".../role/labelLinkbaseRef" gives LabelLinkbaseRef, and an unknown segment gives
             // none.
             string[] split = role.Split('/');
-            string roll = split[split.Length - 1];
-            switch (roll)
+            string roleName = split[split.Length - 1];
+            switch (roleName)
             {
                 case "presentationLinkbaseRef":
                     type = data.LinkbaseType.PresentationLinkbaseRef;
@@ -561,7 +561,7 @@ namespace LorreTec.XBRLClassLibrary
         //	ElementID単位の財務情報を取得
         //      旧財務情報取得
         //////////////////////////////////////////////
-        private void getFinanceData(ref FinanceTree financeTree, Context contextIDBeginningOfPeriod, Context contextIDPeriod, Context contextIDEndOfPeriod, int columnLevel)
+        private void getFinanceData(ref FinanceTree financeTree, Context contextBeginningOfPeriod, Context contextPeriod, Context contextEndOfPeriod, int columnLevel)
         {
 
             string id = financeTree.elementID;
@@ -584,25 +584,25 @@ namespace LorreTec.XBRLClassLibrary
 
             if (labelType.Equals("periodStartLabel"))
             {
-                context = contextIDBeginningOfPeriod;
+                context = contextBeginningOfPeriod;
             }
             else if (labelType.Equals("periodEndLabel"))
             {
-                context = contextIDEndOfPeriod;
+                context = contextEndOfPeriod;
             }
             else
             {
-                if (contextIDPeriod != null)
+                if (contextPeriod != null)
                 {
-                    context = contextIDPeriod;
+                    context = contextPeriod;
                 }
-                else if (contextIDBeginningOfPeriod != null)
+                else if (contextBeginningOfPeriod != null)
                 {
-                    context = contextIDBeginningOfPeriod;
+                    context = contextBeginningOfPeriod;
                 }
-                else if (contextIDEndOfPeriod != null)
+                else if (contextEndOfPeriod != null)
                 {
-                    context = contextIDEndOfPeriod;
+                    context = contextEndOfPeriod;
                 }
             }
 
@@ -630,7 +630,7 @@ namespace LorreTec.XBRLClassLibrary
             {
                 float order = (float)key;
                 FinanceTree childTree = financeTree.childFinanceTree[order];
-                getFinanceData(ref childTree, contextIDBeginningOfPeriod, contextIDPeriod, contextIDEndOfPeriod, columnLevel);
+                getFinanceData(ref childTree, contextBeginningOfPeriod, contextPeriod, contextEndOfPeriod, columnLevel);
             }
         }
 
@@ -669,7 +669,7 @@ namespace LorreTec.XBRLClassLibrary
         //////////////////////////////////////////////
         //	FinanceTreeと財務情報を作成
         //////////////////////////////////////////////
-        private FinanceTree getFinanceTree(string presentationRole, string labelRole, List<Context> contextLlst)
+        private FinanceTree getFinanceTree(string presentationRole, string labelRole, List<Context> contextList)
         {
 
             data.PresentationExtendedLink presentationExtendedLink = PresentationLinkbaseRef.ExtendedLinks[presentationRole];
@@ -680,7 +680,7 @@ namespace LorreTec.XBRLClassLibrary
             labelExtendedLinkCommon.getLabelWithFinanceTree(ref financeTree, Language);
             labelExtendedLink.getLabelWithFinanceTree(ref financeTree, Language);
 
-            getFinanceData(ref financeTree, contextLlst);
+            getFinanceData(ref financeTree, contextList);
 
             adjustmentFinanceTree(ref financeTree);
 
@@ -696,14 +696,14 @@ namespace LorreTec.XBRLClassLibrary
             {
                 string extendedLinkRolePresentation = "http://info.edinet-fsa.go.jp/jp/fr/gaap/role/XBRLDocumentInfo";
                 string extendedLinkRoleLabel = "http://www.xbrl.org/2003/role/link";
-                List<Context> contextLlst = new List<Context>();
+                List<Context> contextList = new List<Context>();
                 // Both document properties assume the instance has a context with id
                 // "DocumentInfo". Otherwise the indexer throws.
                 Context context = Contexts["DocumentInfo"];
-                contextLlst.Add(context);
+                contextList.Add(context);
 
 
-                FinanceTree financeTree = getFinanceTree(extendedLinkRolePresentation, extendedLinkRoleLabel, contextLlst);
+                FinanceTree financeTree = getFinanceTree(extendedLinkRolePresentation, extendedLinkRoleLabel, contextList);
 
                 return financeTree;
             }
@@ -718,12 +718,12 @@ namespace LorreTec.XBRLClassLibrary
             {
                 string extendedLinkRolePresentation = "http://info.edinet-fsa.go.jp/jp/fr/gaap/role/EntityInfo";
                 string extendedLinkRoleLabel = "http://www.xbrl.org/2003/role/link";
-                List<Context> contextLlst = new List<Context>();
+                List<Context> contextList = new List<Context>();
                 Context context = Contexts["DocumentInfo"];
-                contextLlst.Add(context);
+                contextList.Add(context);
 
 
-                FinanceTree financeTree = getFinanceTree(extendedLinkRolePresentation, extendedLinkRoleLabel, contextLlst);
+                FinanceTree financeTree = getFinanceTree(extendedLinkRolePresentation, extendedLinkRoleLabel, contextList);
 
                 return financeTree;
             }
@@ -873,17 +873,17 @@ namespace LorreTec.XBRLClassLibrary
         //////////////////////////////////////////////
         public FinanceTree GetFinanceReport(string[] contexts, string presentationRole, string labelRole)
         {
-            List<Context> contextLlst = new List<Context>();
+            List<Context> contextList = new List<Context>();
             foreach (string contextID in contexts)
             {
                 if (Contexts.ContainsKey(contextID))
                 {
                     Context context = Contexts[contextID];
-                    contextLlst.Add(context);
+                    contextList.Add(context);
                 }
             }
 
-            FinanceTree financeTree = getFinanceTree(presentationRole, labelRole, contextLlst);
+            FinanceTree financeTree = getFinanceTree(presentationRole, labelRole, contextList);
 
             return financeTree;
         }

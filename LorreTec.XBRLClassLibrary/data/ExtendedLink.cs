@@ -36,7 +36,7 @@ namespace LorreTec.XBRLClassLibrary.data
         /// <summary>
         /// 全情報取得メソッド
         /// </summary>
-        /// <param name="xmlInfo">Xml情報</param>
-        public abstract void Add(XLink xmlInfo);
+        /// <param name="xLink">拡張リンク</param>
+        public abstract void Add(XLink xLink);
     }
 }

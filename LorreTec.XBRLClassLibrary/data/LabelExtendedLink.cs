@@ -19,23 +19,23 @@ namespace LorreTec.XBRLClassLibrary.data
         public Dictionary<string, Dictionary<LabelType, Dictionary<LanguageType, Resource>>> Arcs { get { return _arcs; } set { _arcs = value; } }
         public Dictionary<string, Dictionary<LabelType, Dictionary<LanguageType, Resource>>> Resources { get { return _resources; } set { _resources = value; } }
 
-        public override void Add(XLink xmlInfo)
+        public override void Add(XLink xLink)
         {
-            setArcs(xmlInfo);
+            setArcs(xLink);
         }
 
         /// <summary>
         /// arcを設定する
         /// </summary>
-        /// <param name="xmlInfo">XBRLのXML情報</param>
-        private void setArcs(XLink xmlInfo)
+        /// <param name="xLink">拡張リンク</param>
+        private void setArcs(XLink xLink)
         {
             //Locator
-            setLocators(xmlInfo.locators);
+            setLocators(xLink.locators);
 
             //Arc
-            Dictionary<string, List<Arc>> arcs = xmlInfo.arcs;
-            Dictionary<string, List<Resource>> resources = xmlInfo.resources;
+            Dictionary<string, List<Arc>> arcs = xLink.arcs;
+            Dictionary<string, List<Resource>> resources = xLink.resources;
             foreach (string from in arcs.Keys)
             {
                 Dictionary<LabelType, Dictionary<LanguageType, Resource>> resourceDic = null;

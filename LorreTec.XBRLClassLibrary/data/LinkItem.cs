@@ -31,14 +31,14 @@ namespace LorreTec.XBRLClassLibrary.data
         {
             get
             {
-                string XSD = "";
+                string xsd = "";
                 string href = this.href;
                 string[] strA = href.Split('#');
                 if (strA.Length == 2)
                 {
-                    XSD = strA[0];
+                    xsd = strA[0];
                 }
-                return XSD;
+                return xsd;
             }
         }
         /// <summary>
@@ -48,14 +48,14 @@ namespace LorreTec.XBRLClassLibrary.data
         {
             get
             {
-                string Id = "";
+                string id = "";
                 string href = this.href;
                 string[] strA = href.Split('#');
                 if (strA.Length == 2)
                 {
-                    Id = strA[1];
+                    id = strA[1];
                 }
-                return Id;
+                return id;
             }
         }
     }
@@ -207,15 +207,15 @@ namespace LorreTec.XBRLClassLibrary.data
             get
             {
                 // An empty role gives none without splitting.
-                LabelType LabelType = data.LabelType.none;
+                LabelType labelType = data.LabelType.none;
                 if (this.role != "")
                 {
                     string role = this.role;
                     string[] roleArray = role.Split('/');
                     string labelName = roleArray[roleArray.Length - 1];
-                    LabelType = GetLabelType(labelName);
+                    labelType = GetLabelType(labelName);
                 }
-                return LabelType;
+                return labelType;
             }
         }
     }

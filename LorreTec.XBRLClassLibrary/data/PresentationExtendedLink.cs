@@ -72,23 +72,23 @@ namespace LorreTec.XBRLClassLibrary.data
         /// <summary>
         /// 全情報取得メソッド
         /// </summary>
-        /// <param name="xmlInfo">Xml情報</param>
-        public override void Add(XLink xmlInfo)
+        /// <param name="xLink">拡張リンク</param>
+        public override void Add(XLink xLink)
         {
-            setArcs(xmlInfo);
+            setArcs(xLink);
         }
 
         /// <summary>
         /// arcを設定する
         /// </summary>
-        /// <param name="xmlInfo">XBRLのXML情報</param>
-        private void setArcs(XLink xmlInfo)
+        /// <param name="xLink">拡張リンク</param>
+        private void setArcs(XLink xLink)
         {
             //Locator
-            setLocators(xmlInfo.locators);
+            setLocators(xLink.locators);
 
             //Arc
-            Dictionary<string, List<Arc>> arcs = xmlInfo.arcs;
+            Dictionary<string, List<Arc>> arcs = xLink.arcs;
             foreach (string from in arcs.Keys)
             {
                 // Arcs from several loads are merged under the parent element id, so links split

@@ -71,7 +71,7 @@ namespace LorreTec.XBRLClassLibrary.data
                 {
                     case "documentation":
                         //root("/xbrl/xlink:documentation")
-                        setDocmentition(dt);
+                        setDocumentation(dt);
                         break;
                     default:
                         setXlinks(dt, basePath, path);
@@ -85,7 +85,7 @@ namespace LorreTec.XBRLClassLibrary.data
         /// root("/xbrl/xlink:documentation")
         /// </summary>
         /// <param name="dt">解析結果を保存するDataTable</param>
-        private void setDocmentition(DataTable dt)
+        private void setDocumentation(DataTable dt)
         {
             DataRowCollection drc = dt.Rows;
             if (drc.Count > 0)

@@ -14,19 +14,19 @@ namespace LorreTec.XBRLClassLibrary.data
         set { _extendedLinks = value; }}
         public override void Add(XmlInfo xmlInfo)
         {
-            string exitLinkKey;
+            string extendedLinkKey;
             LabelExtendedLink extendedLink;
             foreach (XLink xLink in xmlInfo.XLinks.Values)
             {
                 // Role is the grouping key, so a null role would throw on lookup.
-                exitLinkKey = xLink.role;
+                extendedLinkKey = xLink.role;
                 extendedLink = null;
-                if (ExtendedLinks.ContainsKey(exitLinkKey))
-                    extendedLink = ExtendedLinks[exitLinkKey];
+                if (ExtendedLinks.ContainsKey(extendedLinkKey))
+                    extendedLink = ExtendedLinks[extendedLinkKey];
                 else
                 {
                     extendedLink = new LabelExtendedLink();
-                    ExtendedLinks.Add(exitLinkKey, extendedLink);
+                    ExtendedLinks.Add(extendedLinkKey, extendedLink);
                 }
                 extendedLink.Add(xLink);
             }

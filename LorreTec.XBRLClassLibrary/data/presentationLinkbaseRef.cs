@@ -14,20 +14,20 @@ namespace LorreTec.XBRLClassLibrary.data
         set { _extendedLinks = value; }}
         public override void Add(XmlInfo xmlInfo)
         {
-            string exitLinkKey;
+            string extendedLinkKey;
             PresentationExtendedLink extendedLink;
             foreach (XLink xLink in xmlInfo.XLinks.Values)
             {
                 // Links sharing a role land in the same extended link; a new role creates one on
                 // first sight.
-                exitLinkKey = xLink.role;
+                extendedLinkKey = xLink.role;
                 extendedLink = null;
-                if (ExtendedLinks.ContainsKey(exitLinkKey))
-                    extendedLink = ExtendedLinks[exitLinkKey];
+                if (ExtendedLinks.ContainsKey(extendedLinkKey))
+                    extendedLink = ExtendedLinks[extendedLinkKey];
                 else
                 {
                     extendedLink = new PresentationExtendedLink();
-                    ExtendedLinks.Add(exitLinkKey, extendedLink);
+                    ExtendedLinks.Add(extendedLinkKey, extendedLink);
                 }
                 extendedLink.Add(xLink);
             }
