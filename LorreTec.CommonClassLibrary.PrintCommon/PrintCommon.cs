@@ -72,7 +72,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     break;
                 default:
                     // Alignments that are not listed fall back to top-left.
-                    point = getPoint(sizeImg, sizeStr, System.Windows.Forms.VisualStyles.VerticalAlignment.Top, HorizontalAlignment.Left); ;
+                    point = getPoint(sizeImg, sizeStr, System.Windows.Forms.VisualStyles.VerticalAlignment.Top, HorizontalAlignment.Left);
                     break;
             }
             g.DrawString(text, font, Brushes.Black, point);

@@ -121,7 +121,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                 // example, height 300, header 24 and line 20 give floor(276 / 20) = 13 rows. A
                 // line height of zero would divide by zero, but the constructor always adds 4, so
                 // it is at least 4.
-                row = (int)Math.Floor((double)(FirstPageSize.Height - _headerHeight) / (double)_lineHeight);
+                row = (int)Math.Floor((double)(FirstPageSize.Height - _headerHeight) / _lineHeight);
                 return row;
             }
         }
@@ -138,7 +138,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                 {
                     height -= _headerHeight;
                 }
-                row = (int)Math.Floor((double)height / (double)_lineHeight);
+                row = (int)Math.Floor((double)height / _lineHeight);
                 return row;
             }
         }
@@ -157,7 +157,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     // ceil(27 / 15) = 3. An empty grid still reports one page. If OtherPageRow is
                     // zero or negative, the division gives infinity or a negative value and the
                     // count is meaningless.
-                    i += (int)Math.Ceiling((double)(rowCount - firstPageRow) / (double)OtherPageRow);
+                    i += (int)Math.Ceiling((double)(rowCount - firstPageRow) / OtherPageRow);
                 }
                 return i;
             }
@@ -189,7 +189,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
             //列幅の取得と、ヘッダーの高さの取得
             foreach (DataGridViewColumn col in dataGridView.Columns)
             {
-                if ((col.Visible))
+                if (col.Visible)
                 {
                     //ヘッダーの高さは、スタイルを継承したフォントに依存する必要がある。
                     Font font = col.HeaderCell.InheritedStyle.Font;
@@ -198,7 +198,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     // The tallest visible header text sets the header height. One pixel is added
                     // because ToSize truncates the measured float.
                     int height = size.Height + 1;
-                    if ((_headerHeight < height))
+                    if (_headerHeight < height)
                     {
                         _headerHeight = height;
                     }
@@ -221,14 +221,14 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                 {
                     // Null cells and hidden cells do not affect the line height. If every cell is
                     // empty, the line height ends up as just the 4-pixel padding.
-                    if ((cell.Value != null))
+                    if (cell.Value != null)
                     {
-                        if ((cell.Visible))
+                        if (cell.Visible)
                         {
                             Font font = cell.InheritedStyle.Font;
                             SizeF sizeStr = g.MeasureString(cell.Value.ToString(), font);
                             int height = sizeStr.ToSize().Height + 1;
-                            if ((_lineHeight < height))
+                            if (_lineHeight < height)
                             {
                                 _lineHeight = height;
                             }
@@ -259,7 +259,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                 {   
                     int height;
                     int width;
-                    if ((page == 1))
+                    if (page == 1)
                     {   
                         height = FirstPageRow * _lineHeight + _headerHeight;
                         width = FirstPageSize.Width;
@@ -268,7 +268,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     {
                         width = OtherPageSize.Width;
                         height = OtherPageRow * _lineHeight;
-                        if ((Header))
+                        if (Header)
                         {
                             height += _headerHeight;
                         }
@@ -277,7 +277,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                 }
                 else
                 {
-                    if ((page == 1))
+                    if (page == 1)
                     {
                         img = new Bitmap(FirstPageSize.Width, FirstPageSize.Height);
                     }
@@ -318,7 +318,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
             //列幅
             _columnWidths = getColumnWidth();
    
-            if ((page == 1)) //差がないが、ロジック的な配慮
+            if (page == 1) //差がないが、ロジック的な配慮
             {
                 wrHeader(g); //ヘッダーの描画
                 y = _headerHeight; 
@@ -327,7 +327,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
             }
             else
             {
-                if ((Header))
+                if (Header)
                 {
                     wrHeader(g); //ヘッダーの描画
                     y = _headerHeight;
@@ -341,7 +341,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
             for (i = index; i < maxInd; i++)
             {
                 // The last page can be partly filled, so stop at the real row count.
-                if ((i >= _dataGridView.RowCount))
+                if (i >= _dataGridView.RowCount)
                 {
                     break;
                 }
@@ -372,7 +372,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
         {
             // Text is drawn into its own bitmap of the padded cell size, so anything that
             // overflows is clipped at the cell edge.
-            Bitmap img = new Bitmap(size.Width, size.Height); ;
+            Bitmap img = new Bitmap(size.Width, size.Height);
             Graphics g = Graphics.FromImage(img);
             Point point;
             //文字の大きさを取得
@@ -561,17 +561,17 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                     int sum = 0;
                     foreach (DataGridViewColumn col in _dataGridView.Columns)
                     {
-                        if ((col.Visible))
+                        if (col.Visible)
                         {
                             sum += col.Width;
                         }
                     }
                     foreach (DataGridViewColumn col in _dataGridView.Columns)
                     {
-                        if ((col.Visible))
+                        if (col.Visible)
                         {
                             int w;
-                            if ((_page == 1))
+                            if (_page == 1)
                             {
                                 w = FirstPageSize.Width;
                             }
@@ -584,7 +584,7 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                             // on a 600-pixel page give 150 and 450. Flooring can leave a few
                             // pixels unused. If no columns are visible, nothing is added and the
                             // division never runs.
-                            colW = (int)Math.Floor((double)(w * col.Width) / (double)sum);
+                            colW = (int)Math.Floor((double)(w * col.Width) / sum);
                             widths.Add(col, colW);
                         }
                     }
@@ -596,10 +596,10 @@ namespace LorreTec.CommonClassLibrary.PrintCommon
                 default:
                     // Average mode gives every visible column an equal share of the first page's
                     // width, even on later pages. For example, 600 / 7 gives 85 each.
-                    colW = (int)Math.Floor((double)FirstPageSize.Width / (double)ActiveColumnCount);
+                    colW = (int)Math.Floor((double)FirstPageSize.Width / ActiveColumnCount);
                     foreach (DataGridViewColumn col in _dataGridView.Columns)
                     {
-                        if ((col.Visible))
+                        if (col.Visible)
                         {
                             widths.Add(col, colW);
                         }

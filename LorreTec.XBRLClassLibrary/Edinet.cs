@@ -198,8 +198,7 @@ namespace LorreTec.XBRLClassLibrary
             StreamWriter sWriter = new StreamWriter(stream, Encoding.ASCII);
             sWriter.Write(postStr);
             sWriter.Close();
-            HttpWebResponse hwr2 = (HttpWebResponse)hwr.GetResponse();
-            return hwr2;
+            return (HttpWebResponse)hwr.GetResponse();
         }
     }
 }

@@ -523,7 +523,6 @@ namespace LorreTec.XBRLClassLibrary
         {
 
             string id = financeTree.elementID;
-            string preferredLabel = financeTree.preferredLabel;
 
             // NameSpaceを除いた項目名を取得
             string name = "";
@@ -549,9 +548,8 @@ namespace LorreTec.XBRLClassLibrary
             financeTree.firstFinanceData = taxonomy;
            
             // 子要素を再取得
-            foreach (float key in financeTree.childFinanceTree.Keys)
+            foreach (float order in financeTree.childFinanceTree.Keys)
             {
-                float order = (float)key;
                 FinanceTree childTree = financeTree.childFinanceTree[order];
                 getFinanceData(ref childTree, contextList);
             }
@@ -626,9 +624,8 @@ namespace LorreTec.XBRLClassLibrary
             }
 
             // 子要素を再取得
-            foreach (float key in financeTree.childFinanceTree.Keys)
+            foreach (float order in financeTree.childFinanceTree.Keys)
             {
-                float order = (float)key;
                 FinanceTree childTree = financeTree.childFinanceTree[order];
                 getFinanceData(ref childTree, contextBeginningOfPeriod, contextPeriod, contextEndOfPeriod, columnLevel);
             }
@@ -641,9 +638,8 @@ namespace LorreTec.XBRLClassLibrary
         {
             List<float> deleteTreeKeys = new List<float>();
             // 子要素を再取得
-            foreach (float key in financeTree.childFinanceTree.Keys)
+            foreach (float order in financeTree.childFinanceTree.Keys)
             {
-                float order = (float)key;
                 FinanceTree childTree = financeTree.childFinanceTree[order];
                 adjustmentFinanceTree(ref childTree);
 
@@ -661,8 +657,7 @@ namespace LorreTec.XBRLClassLibrary
             // it throws.
             foreach (float deleteTreeKey in deleteTreeKeys)
             {
-                float order = (float)deleteTreeKey;
-                financeTree.childFinanceTree.Remove(order);
+                financeTree.childFinanceTree.Remove(deleteTreeKey);
             }
         }
 

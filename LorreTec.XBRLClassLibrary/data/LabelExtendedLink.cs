@@ -145,9 +145,8 @@ namespace LorreTec.XBRLClassLibrary.data
             }
 
             //financeTreeのchildにもラベルを当分
-            foreach (float orderKey in financeTree.childFinanceTree.Keys)
+            foreach (float order in financeTree.childFinanceTree.Keys)
             {
-                float order = (float)orderKey;
                 FinanceTree childFinanceTree = financeTree.childFinanceTree[order];
                 getLabelWithFinanceTree(ref childFinanceTree, languageType);
             }

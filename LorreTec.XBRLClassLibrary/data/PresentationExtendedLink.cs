@@ -46,9 +46,8 @@ namespace LorreTec.XBRLClassLibrary.data
             if (Arcs.ContainsKey(element))
             {
                 SortedDictionary<float, Arc> arcDic = Arcs[element];
-                foreach (float orderKey in arcDic.Keys)
+                foreach (float order in arcDic.Keys)
                 {
-                    float order = (float)orderKey;
                     Arc arc = arcDic[order];
                     // A prohibited arc cancels the relationship it stands for, so it adds no child.
                     if (arc.use == UseType.prohibited)
@@ -175,8 +174,7 @@ namespace LorreTec.XBRLClassLibrary.data
                 fromElementList.Add(from);
                 foreach (float order in orderArcDic.Keys)
                 {
-                    float floatOrder = (float)order;
-                    Arc arc = orderArcDic[floatOrder];
+                    Arc arc = orderArcDic[order];
                     string toElementName = getElementName(arc.to);
                     toElementList.Add(toElementName);
                 }
